@@ -38,6 +38,7 @@ namespace table_endianess {
 			for (int i = 0; i < position; i++) {
 				outputWriter.Write(byteArray[i]);
 			}
+			outputWriter.Close();
 		}
 
 	}
