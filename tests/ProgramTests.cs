@@ -55,13 +55,16 @@ public class ProgramTests : IDisposable
     }
 
     [Fact]
-    public void SwapsByteOrderOfCrLfTable()
+    public void SwapsByteOrderOfCrLfTableWithOrWithoutFinalLineEnd()
     {
         File.WriteAllText(TempFile("in.tbl"), "0100=H\r\n0101=i\r\n");
+        File.WriteAllText(TempFile("end.tbl"), "0100=H\r\n0102=i");
 
         Run("table_endianess", TempFile("in.tbl"), TempFile("out.tbl"));
+        Run("table_endianess", TempFile("end.tbl"), TempFile("end.out.tbl"));
 
         Assert.Equal("0001=H\r\n0101=i\r\n", File.ReadAllText(TempFile("out.tbl")));
+        Assert.Equal("0001=H\r\n0201=i", File.ReadAllText(TempFile("end.out.tbl")));
     }
 
     [Fact]

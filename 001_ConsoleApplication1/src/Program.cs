@@ -114,8 +114,8 @@ namespace ConsoleApplication1
                             writer.Write(StrToByteArray(string.Format("{0:x4}=", i)));
                             // Each entry copies bytes up to the next 0 separator, so characters
                             // are consumed in order from text2 and c always rests on the start of
-                            // the next character.
-                            while (text2[c] != 0)
+                            // the next character; entries past the end of the text stay empty.
+                            while (c < text2.Length && text2[c] != 0)
                             {
                                 writer.Write(text2[c++]);
                             }

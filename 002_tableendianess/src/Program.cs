@@ -16,6 +16,7 @@ namespace table_endianess {
 			for (int i = 0; i < inputStream.Length; i++) {
 				byteArray[i] = inputReader.ReadByte();
 			}
+			inputReader.Close();
 			FileStream outputStream = new FileStream(args[1], FileMode.Create);
 			BinaryWriter outputWriter = new BinaryWriter(outputStream);
 			int position = 0;
@@ -30,12 +31,13 @@ namespace table_endianess {
 				byteArray[position + 1] = byteArray[position + 3];
 				byteArray[position + 2] = b1;
 				byteArray[position + 3] = b2;
-				// Steps past the swapped value and scans to the line break. The loop's += 2 then
-				// moves past the CR LF pair to the next record.
+				// Steps past the swapped value and scans to the line break, or to the last byte
+				// when the input ends without one. The loop's += 2 then moves past the CR LF pair
+				// to the next record.
 				position += 4;
-				while ((byteArray[position] != 0x0d) & (byteArray[position+1] != 0x0a)) position++;
+				while (position + 1 < byteArray.Length && (byteArray[position] != 0x0d) & (byteArray[position+1] != 0x0a)) position++;
 			}
-			for (int i = 0; i < position; i++) {
+			for (int i = 0; i < position && i < byteArray.Length; i++) {
 				outputWriter.Write(byteArray[i]);
 			}
 			outputWriter.Close();
