@@ -31,13 +31,13 @@ namespace table_endianess {
 				byteArray[position + 1] = byteArray[position + 3];
 				byteArray[position + 2] = b1;
 				byteArray[position + 3] = b2;
-				// Steps past the swapped value and scans to the line break, or to the last byte
-				// when the input ends without one. The loop's += 2 then moves past the CR LF pair
-				// to the next record.
+				// Steps past the swapped value and scans to the line break, or to two bytes before
+				// the end when the input ends without one. The loop's += 2 then moves past the
+				// CR LF pair to the next record, or to the end of the input.
 				position += 4;
-				while (position + 1 < byteArray.Length && (byteArray[position] != 0x0d) & (byteArray[position+1] != 0x0a)) position++;
+				while (position + 2 < byteArray.Length && (byteArray[position] != 0x0d) & (byteArray[position+1] != 0x0a)) position++;
 			}
-			for (int i = 0; i < position && i < byteArray.Length; i++) {
+			for (int i = 0; i < position; i++) {
 				outputWriter.Write(byteArray[i]);
 			}
 			outputWriter.Close();
