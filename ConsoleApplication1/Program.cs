@@ -61,12 +61,12 @@ namespace ConsoleApplication1
                 {
                     FileStream fs = new FileStream(args[1], FileMode.Open, FileAccess.Read);
                     BinaryReader r = new BinaryReader(fs);
-                    byte[] text2 = new byte[0];
-                    int textbuf = 0;
+                    byte[] text = new byte[0];
+                    int textPosition = 0;
                     int numberOfEntries = 0;
 
                     byte b;
-                    // Fill text2 with Text and create extra empty space for the 0's
+                    // Fill text with the input's characters and create extra empty space for the 0's
                     for (int i = 0; i < fs.Length; i++)
                     {
                         b = r.ReadByte();
@@ -74,23 +74,23 @@ namespace ConsoleApplication1
                         // count reflects printable characters only.
                         if (b >= 0x20) // Don't copy Control Characters
                         {
-                            Array.Resize(ref text2, text2.Length + 2);
+                            Array.Resize(ref text, text.Length + 2);
                             if (b < 0x80) // It's a ASCII/ANSI Character, use 0 to Terminate and extra space
                             {
-                                text2[textbuf++] = b;
-                                text2[textbuf++] = 0;
+                                text[textPosition++] = b;
+                                text[textPosition++] = 0;
                                 numberOfEntries++;
                             }
                             else // It's a Multibyte Character, copy the second byte as well before the terminating 0
                             {
-                                text2[textbuf++] = b;
-                                Array.Resize(ref text2, text2.Length + 1);
+                                text[textPosition++] = b;
+                                Array.Resize(ref text, text.Length + 1);
                                 // A lead byte of 0x80 or above is taken as the first of a two-byte
                                 // character, so its trail byte is read here and i advanced to keep
                                 // the loop in step with the stream.
-                                text2[textbuf++] = r.ReadByte();
+                                text[textPosition++] = r.ReadByte();
                                 i++;
-                                text2[textbuf++] = 0;
+                                text[textPosition++] = 0;
                                 numberOfEntries++;
                             }
                         }
@@ -113,11 +113,11 @@ namespace ConsoleApplication1
                             // bytes and a CR LF line end.
                             writer.Write(StrToByteArray(string.Format("{0:x4}=", i)));
                             // Each entry copies bytes up to the next 0 separator, so characters
-                            // are consumed in order from text2 and c always rests on the start of
+                            // are consumed in order from text and c always rests on the start of
                             // the next character; entries past the end of the text stay empty.
-                            while (c < text2.Length && text2[c] != 0)
+                            while (c < text.Length && text[c] != 0)
                             {
-                                writer.Write(text2[c++]);
+                                writer.Write(text[c++]);
                             }
                             c++;
                             writer.Write((byte)0x0D);                               // Line Return
